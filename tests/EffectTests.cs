@@ -5,8 +5,6 @@ using Xunit;
 
 public class EffectTests : Play
 {
-    private static GameObject[] AiCars => Control.aiCars;
-
     [Fact]
     public void ExplosionHurtsAndPushesCarsInItsRadiusLessWithDistance()
     {

@@ -24,6 +24,7 @@ public abstract class Play : IDisposable
     protected static string Text(string path) => Scenes.Find<Text>(path).text;
     protected static bool Shown(string path) => Scenes.Find<Component>(path) != null;
     protected static GameObject Player => Scenes.Shown().First(o => o.tag == "Player");
+    protected static GameObject[] AiCars => Control.aiCars;
     protected static SceneControl Control => GameObject.Find("SceneControl").GetComponent<SceneControl>();
     protected static CarInterAction Car(GameObject car) => car.GetComponent<CarInterAction>();
 

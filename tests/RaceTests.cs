@@ -6,7 +6,7 @@ using Xunit;
 
 public class RaceTests : Play
 {
-    private static GameObject[] AiCars => Control.aiCars;
+    private static float LapLength => GameObject.Find("PathP").GetComponent<UnityStandardAssets.Utility.WaypointCircuit>().Length;
 
     [Fact]
     public void SceneStartBuildsTheRace()
@@ -117,9 +117,8 @@ public class RaceTests : Play
     public void LapAndPlaceSums(float laps, int aheadCount, string pos, string lap)
     {
         Race(1);
-        float length = Control.aiCars.Length > 0 ? GameObject.Find("PathP").GetComponent<UnityStandardAssets.Utility.WaypointCircuit>().Length : 0;
-        Car(Player).carTracker.progressDistance = laps * length;
-        for (int i = 0; i < aheadCount; i++) { Car(AiCars[i]).carTracker.progressDistance = laps * length + 1; }
+        Car(Player).carTracker.progressDistance = laps * LapLength;
+        for (int i = 0; i < aheadCount; i++) { Car(AiCars[i]).carTracker.progressDistance = laps * LapLength + 1; }
         Scenes.Frame();
         Assert.Equal((pos, lap), (Text("PosText"), Text("LapText")));
     }
@@ -132,10 +131,9 @@ public class RaceTests : Play
     public void PastTheLastLapTheBonusGoesByPlace(int aheadCount, string title, int score)
     {
         Race(1);
-        float length = GameObject.Find("PathP").GetComponent<UnityStandardAssets.Utility.WaypointCircuit>().Length;
         Car(Player).cash = 10;
-        Car(Player).carTracker.progressDistance = 5 * length;
-        for (int i = 0; i < aheadCount; i++) { Car(AiCars[i]).carTracker.progressDistance = 5 * length + 1; }
+        Car(Player).carTracker.progressDistance = 5 * LapLength;
+        for (int i = 0; i < aheadCount; i++) { Car(AiCars[i]).carTracker.progressDistance = 5 * LapLength + 1; }
         Scenes.Frame();
         Assert.Equal((title, score.ToString()), (Text("TitleText"), Text("RaceScoreText")));
         Assert.Equal(score, PlayerPrefs.GetInt("score"));

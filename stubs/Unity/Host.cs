@@ -32,7 +32,14 @@ namespace UnityEngine
         public static IEnumerable<GameObject> Roots => objects.Where(o => o.activeSelf && o.transform.parent is null).ToList();
 
         /// <summary>True while a WWW request is still on its way.</summary>
-        public static bool Busy => WWW.requests.RemoveAll(w => w.isDone) >= 0 && WWW.requests.Count > 0;
+        public static bool Busy
+        {
+            get
+            {
+                WWW.requests.RemoveAll(w => w.isDone);
+                return WWW.requests.Count > 0;
+            }
+        }
 
         public static void Hold(KeyCode key, bool down)
         {

@@ -20,7 +20,11 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object other && this == other;
         public override int GetHashCode() => base.GetHashCode();
 
-        public static Object Instantiate(Object original) => Instantiate(original, ((GameObject)original).transform.position, ((GameObject)original).transform.rotation);
+        public static Object Instantiate(Object original)
+        {
+            Transform t = ((GameObject)original).transform;
+            return Instantiate(original, t.position, t.rotation);
+        }
 
         // Copies the hierarchy with names, tags and the components' public fields, references inside it
         // pointed at the copies; the copy is named "<name>(Clone)", put in the scene and woken.

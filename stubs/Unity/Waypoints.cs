@@ -17,13 +17,14 @@ namespace UnityStandardAssets.Utility
 
         public float Length
         {
-            get
-            {
-                List<Vector3> p = Points();
-                float length = 0;
-                for (int i = 0; i < p.Count; i++) { length += Vector3.Distance(p[i], p[(i + 1) % p.Count]); }
-                return length;
-            }
+            get { return LengthOf(Points()); }
+        }
+
+        private static float LengthOf(List<Vector3> p)
+        {
+            float length = 0;
+            for (int i = 0; i < p.Count; i++) { length += Vector3.Distance(p[i], p[(i + 1) % p.Count]); }
+            return length;
         }
 
         // The segment that holds the given distance along the loop, and how far into it; any distance,
@@ -31,7 +32,7 @@ namespace UnityStandardAssets.Utility
         private (Vector3 from, Vector3 to, float t) Segment(float distance)
         {
             List<Vector3> p = Points();
-            float length = Length;
+            float length = LengthOf(p);
             distance = ((distance % length) + length) % length;
             for (int i = 0; ; i++)
             {

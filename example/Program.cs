@@ -28,7 +28,7 @@ public static class Program
             switch (words[0])
             {
                 case "click": Scenes.Click(words[1]); Scenes.Frame(); break;
-                case "type": Scenes.Find<InputField>(words[1]).text = words.Length > 2 ? words[2] : ""; break;
+                case "type": InputField typed = Scenes.Find<InputField>(words[1]); typed.text = words.Length > 2 ? words[2] : ""; typed.isFocused = true; break;
                 case "press": Host.Press(words[1][0]); Scenes.Frame(); break;
                 case "hold": case "release": Host.Hold(keys[words[1]], words[0] == "hold"); break;
                 case "wait": Scenes.Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;

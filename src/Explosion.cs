@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class Explosion : MonoBehaviour {
@@ -37,15 +38,16 @@ public class Explosion : MonoBehaviour {
         ///////////////////////////////
         //////search objs
         Collider[] colliders = Physics.OverlapSphere(explosionPos, explosionRadius);    //take object in volume
+        HashSet<Transform> hitRoots = new HashSet<Transform>();
 
         foreach (Collider hit in colliders)                             //apply force in object list
         {
             if (!hit)
                 continue;
 
-            // Only roots tagged Player or AI are pushed and damaged; a car with several colliders
-            // is hit once per collider.
-            if (hit.transform.root.tag == "Player" || hit.transform.root.tag == "AI")       //if object is car
+            // Only roots tagged Player or AI are pushed and damaged, each once however many
+            // colliders it has.
+            if ((hit.transform.root.tag == "Player" || hit.transform.root.tag == "AI") && hitRoots.Add(hit.transform.root))       //if object is car
             {
                 // Power is scaled by 10000 and upward modifier 3 lifts the car; the root must
                 // carry a Rigidbody.

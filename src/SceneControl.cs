@@ -259,6 +259,7 @@ public class SceneControl : MonoBehaviour
             playerCar.GetComponent<CarInterAction>().SetEndRace();
             // Win info
             addWinInfo(playerCarAction.cash, playerCarAction.cash * aiCars.Length, true);
+            return;
         }
         //Score and cach for circle's game mode of player
         if (!huntMode) 
@@ -286,6 +287,7 @@ public class SceneControl : MonoBehaviour
                         addWinInfo(0, 0, false);
                         break;
                 }
+                return;
             }
         }
         else
@@ -518,7 +520,7 @@ public class SceneControl : MonoBehaviour
     private void OnGUI()
     {
         Event ev = Event.current;
-        if (ev.isKey)
+        if (ev.isKey && !(winSubmit && winSubmit.submitName.isFocused))
         {
             if (ev.character == 'r' || ev.character == 'R') { playerCar.GetComponent<CarInterAction>().Respawn(); }
             if (ev.character == 'c' || ev.character == 'C') { mainCamera.GetComponent<CamControl>().ExchangePosCamera(); }

@@ -15,7 +15,7 @@ public class ScoreSpriteControl : MonoBehaviour
         count += Time.deltaTime;
         transform.Rotate(0, Time.deltaTime * 50, 0);
         transform.Translate(0, Time.deltaTime * 2, 0);
-        if (Mathf.Round(count) >= destroyTime)
+        if (count >= destroyTime)
         {
             Destroy(this);
         }

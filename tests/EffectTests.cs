@@ -11,6 +11,8 @@ public class EffectTests : Play
         PlayerPrefs.SetString("currentCar", "Raider");
         Scenes.Load("World1");
         AiCars[0].transform.position = Player.transform.position + new Vector3(7, 0, 0);
+        // A second collider on the car must not make it hit twice.
+        new GameObject("Bumper").AddComponent<BoxCollider>().transform.SetParent(AiCars[0].transform, false);
         var bomb = new GameObject("Bomb");
         bomb.transform.position = Player.transform.position + new Vector3(3, 0, 0);
         Explosion explosion = bomb.AddComponent<Explosion>();
@@ -101,11 +103,12 @@ public class EffectTests : Play
         Assert.True(Vector3.Dot(marker.transform.forward, (camera.transform.position - marker.transform.position).normalized) > 0.99f);
         Scenes.Wait(0.4f);
         Assert.False(timed);
-        Assert.True(sprite);
         Scenes.Wait(0.4f);
-        Assert.False(sprite);
         Assert.InRange(ship.transform.position.magnitude, 9.99f, 10.01f);
         Assert.InRange(ship.transform.position.z, 0.2f, 0.4f);
+        Assert.True(sprite);
+        Scenes.Wait(0.5f);
+        Assert.False(sprite);
     }
 
     [Fact]

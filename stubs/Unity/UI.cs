@@ -12,6 +12,7 @@ namespace UnityEngine.UI
     public class InputField : MonoBehaviour
     {
         public string text = "";
+        public bool isFocused;
     }
 
     public class Button : MonoBehaviour

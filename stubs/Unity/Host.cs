@@ -54,7 +54,7 @@ namespace UnityEngine
             Logged.Add(message);
         }
 
-        internal static IEnumerable<T> Active<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
+        internal static List<T> Active<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToList();
 
         public static void Frame(float step)
         {
@@ -82,13 +82,13 @@ namespace UnityEngine
             foreach (char key in pressed)
             {
                 Event.current = new Event { isKey = true, character = key };
-                Call(Active<MonoBehaviour>().Cast<Behaviour>().Where(b => b.enabled).ToList(), "OnGUI");
+                Call(Active<MonoBehaviour>(), "OnGUI");
             }
             pressed.Clear();
             Flush();
         }
 
-        private static void Call(List<Behaviour> live, string message)
+        private static void Call(IEnumerable<Behaviour> live, string message)
         {
             foreach (Behaviour b in live.Where(b => b && b.enabled && b.gameObject.activeInHierarchy)) { b.Send(message); }
         }
@@ -96,7 +96,7 @@ namespace UnityEngine
         private static void Physics()
         {
             foreach (Rigidbody body in Active<Rigidbody>()) { body.transform.position += body.velocity * Time.deltaTime; }
-            List<Collider> colliders = Active<Collider>().ToList();
+            List<Collider> colliders = Active<Collider>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 for (int j = i + 1; j < colliders.Count; j++)

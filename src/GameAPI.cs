@@ -202,7 +202,7 @@ public class GameAPI : MonoBehaviour
     /// Очистка данных (имеет смысл указать конкретную информацию, указанную в Reg)
     /// </summary>
     /// <param name="key">Ключ</param>
-    public void DataСlear(string key)
+    public void DataClear(string key)
     {
         // An empty key clears every saved preference, not just one entry.
         if (key != string.Empty)

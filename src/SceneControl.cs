@@ -125,7 +125,7 @@ public class SceneControl : MonoBehaviour
             if (tempStartCount >= 3)
             {
                 gameApi.AdShow();
-                gameApi.DataСlear("PlaceStartCount");
+                gameApi.DataClear("PlaceStartCount");
             }
             else
             {

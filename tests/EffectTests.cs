@@ -140,9 +140,9 @@ public class EffectTests : Play
         api.DataSet("a", 1.5f);
         api.DataSetStr("b", "x");
         Assert.Equal((1.5f, "x"), (api.DataGet("a"), api.DataGetStr("b")));
-        api.DataСlear("a");
+        api.DataClear("a");
         Assert.Equal((0f, "x", true), (api.DataGet("a"), api.DataGetStr("b"), api.GetMusicState()));
-        api.DataСlear("");
+        api.DataClear("");
         Assert.Equal((0f, "", false), (api.DataGet("a"), api.DataGetStr("b"), api.GetMusicState()));
         api.PlaySound("Music/Click");
         Assert.Equal(("Click", true), (api.GetComponent<AudioSource>().clip.name, api.GetComponent<AudioSource>().isPlaying));

@@ -13,7 +13,7 @@ public class WinAbout : MonoBehaviour
         win = Instantiate(Resources.Load("Gui/WinAbout"),
               new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
         win.transform.SetParent(gameObject.GetComponent<MainMenuControl>().Content, false);
-        bOk = (Button)win.transform.Find("bOk").GetComponent<Button>();
+        bOk = win.transform.Find("bOk").GetComponent<Button>();
         bOk.onClick.AddListener(() => { SoundClick(); Destroy(this); });
     }
 

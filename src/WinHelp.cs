@@ -15,10 +15,10 @@ public class WinHelp : MonoBehaviour
         win = Instantiate(Resources.Load("Gui/WinHelp"),
               new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
         win.transform.SetParent(gameObject.GetComponent<MainMenuControl>().Content, false);
-        desk = (Text)win.transform.Find("Desk").GetComponent<Text>();
-        bOk = (Button)win.transform.Find("bOk").GetComponent<Button>();
+        desk = win.transform.Find("Desk").GetComponent<Text>();
+        bOk = win.transform.Find("bOk").GetComponent<Button>();
         bOk.onClick.AddListener(() => { SoundClick(); Destroy(this); });
-        bNext = (Button)win.transform.Find("bNext").GetComponent<Button>();
+        bNext = win.transform.Find("bNext").GetComponent<Button>();
         bNext.onClick.AddListener(() => { SoundClick(); SetText(); });
         SetText();
     }

@@ -16,12 +16,12 @@ public class WinScore : MonoBehaviour
         win = Instantiate(Resources.Load("Gui/WinScore"),
               new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
         win.transform.SetParent(gameObject.GetComponent<MainMenuControl>().Content, false);
-        bOk = (Button)win.transform.Find("bOk").GetComponent<Button>();
+        bOk = win.transform.Find("bOk").GetComponent<Button>();
         bOk.onClick.AddListener(() => { SoundClick(); Destroy(this); });
-        bAllScores = (Button)win.transform.Find("bAllScores").GetComponent<Button>();
+        bAllScores = win.transform.Find("bAllScores").GetComponent<Button>();
         bAllScores.onClick.AddListener(GetAllScores);
-        tPlayerName = (Text)win.transform.Find("PlayerName").GetComponent<Text>();
-        tPlayerScore = (Text)win.transform.Find("PlayerScore").GetComponent<Text>();
+        tPlayerName = win.transform.Find("PlayerName").GetComponent<Text>();
+        tPlayerScore = win.transform.Find("PlayerScore").GetComponent<Text>();
         gameName = gameObject.GetComponent<MainMenuControl>().gameName;
         // HighScores !!!
         string getStr = "http://highscores.racegames.example/hiscores.php";

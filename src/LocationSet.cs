@@ -40,13 +40,11 @@ public class LocationSet: UnityEngine.Object	{
 	
 	private string GetMiniMap(int curPlace){
 		// The minimap name is the prefix plus the track number, e.g. track 3 gives "MiniMap3".
-		string mmName="MiniMap"+curPlace;
-		return mmName;
+		return "MiniMap"+curPlace;
 	}
 	
 	private WaypointCircuit GetPath(){
-		WaypointCircuit cPath=GameObject.Find("PathP").GetComponent<WaypointCircuit>();
-		return cPath;
+		return GameObject.Find("PathP").GetComponent<WaypointCircuit>();
 	}
 	
 	private string GetMusicSet(int curPlace){

@@ -145,15 +145,15 @@ public class SceneControl : MonoBehaviour
     private void SetLocation(int place)
     {
         // Type of track: Circuit or Battle
-        string tp;
+        string trackType;
         if(lapCount < 2) 
         { 
             huntMode = true;
-            tp = "BATTLE";
+            trackType = "BATTLE";
         }
         else
         {
-            tp = "RACE";
+            trackType = "RACE";
         }
         //Load path for current level
         path = GameObject.Find("PathP").GetComponent<WaypointCircuit>();
@@ -161,11 +161,9 @@ public class SceneControl : MonoBehaviour
         GameObject tempMinimap = (GameObject)Instantiate(miniMap);
         tempMinimap.transform.SetParent(gameMenu.miniMap.transform, false);
         //Load player car prefab and destroy ai component
-        string playerCarTag = "Player";
-        string csv = PlayerPrefs.GetString("currentCar");
-        playerCar = Instantiate(Resources.Load("Cars/" + csv),
+        playerCar = Instantiate(Resources.Load("Cars/" + PlayerPrefs.GetString("currentCar")),
                                 playerCarPosition, Quaternion.Euler(playerCarRotation)) as GameObject;
-        playerCar.tag = playerCarTag;
+        playerCar.tag = "Player";
         Destroy(playerCar.GetComponent<CarAIControl>());
         playerCar.AddComponent<CarUserControl>();
         playerCarAction = playerCar.GetComponent<CarInterAction>();
@@ -200,16 +198,15 @@ public class SceneControl : MonoBehaviour
         //Set traffic light instance
         gameMenu.trLight.SetActive(true);
         gameMenu.trLight.GetComponent<Animator>().Play(0);
-        gameMenu.splashTrack.GetComponent<Text>().text = tp;
+        gameMenu.splashTrack.GetComponent<Text>().text = trackType;
     }
 
     //Calculate current lap allover distance of player car
     int CalcCurrentLap(float distance)
     {
         float fullRaceLen = path.Length * lapCount;
-        float discharge = fullRaceLen - distance;
-        int current = (int)(lapCount - discharge * lapCount / fullRaceLen + 1);
-        return current;
+        float remainingLen = fullRaceLen - distance;
+        return (int)(lapCount - remainingLen * lapCount / fullRaceLen + 1);
     }
 
     //Calculate carInterAction result race position
@@ -317,8 +314,7 @@ public class SceneControl : MonoBehaviour
         int cash = playerCarAction.cash;
 
         //Pos pointer on speed meter
-        int tRacePos = currentPos;
-        gameMenu.posPointer.text = "Pos: " + tRacePos + " / " + carsCount;
+        gameMenu.posPointer.text = "Pos: " + currentPos + " / " + carsCount;
         //Speed pointer on speed meter
         speedStep = Mathf.Lerp(0, 180, tempSpeedStep);
         gameMenu.speedPointer.transform.eulerAngles = new Vector3(0, 0, -speedStep);
@@ -415,8 +411,7 @@ public class SceneControl : MonoBehaviour
 
     private void MusicGame()
     {
-        bool tm = gameApi.GetMusicState();
-        if (tm)
+        if (gameApi.GetMusicState())
         {
             gameApi.SetMusicState(false);
             musicGround.Stop(); 

@@ -106,8 +106,8 @@ public class WinSelCar : MonoBehaviour
 			}
 		}
 
-		Text cash2 = win.transform.Find ("Desk").GetComponent<Text> ();
-		cash2.text = "Cash : "+PlayerPrefs.GetInt("cash").ToString()+"$";
+		Text cashText = win.transform.Find ("Desk").GetComponent<Text> ();
+		cashText.text = "Cash : "+PlayerPrefs.GetInt("cash").ToString()+"$";
 	}
 
 	private void AddSplash(){

@@ -103,15 +103,15 @@ public class WinSelTrack : MonoBehaviour
 		}
 		
 		
-		int ii = 1;
+		int trackNumber = 1;
 		foreach (Transform line in linePic.transform) {
 			// Only children named with "bPl" count, numbered from 1 in the order they appear in
 			// the hierarchy.
 			if (line.name.Substring (0, 3) == "bPl") {
-                if (ii <= availableTracks)
+                if (trackNumber <= availableTracks)
                 {
                     // The counter is copied so that each click handler keeps its own track number.
-                    int curTrack = ii;
+                    int curTrack = trackNumber;
 				    line.GetComponent<Button>().interactable=true;
 				    line.GetComponent<Button>().onClick.AddListener(() =>  
 				    {
@@ -128,7 +128,7 @@ public class WinSelTrack : MonoBehaviour
                     GameObject p = Instantiate(Resources.Load("Gui/LockPic"), new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
                     p.transform.SetParent(line, false);
                 }
-				ii++;
+				trackNumber++;
 			}
 		}
 
